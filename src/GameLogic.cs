@@ -29,6 +29,10 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic> {
     bg = GameObject.Find("Background");
   }
 
+  protected override void Start() {
+    StartNextLevel();
+  }
+
   int _numResets = 0;
   public bool IsSimulation = false;
 
@@ -67,8 +71,8 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic> {
 
     // Load next level
     var list = Extensions.LoadLevelList();
-    // Finishes once the stored index reaches the last list index. With 5 levels that is index 4.
-    if (this.CurrentLevelNum + 1 > list.Count - 1) {
+    // Finishes once the stored index is past the last list index. With 5 levels that is index 5.
+    if (this.CurrentLevelNum > list.Count - 1) {
       Debug.Log("finished game!");
       GameObject.Find("Canvas").GetComponent<FinishMessage>().OpenFinishBox();
     } else {

@@ -4,7 +4,7 @@ using Codevember16;
 using UnityEngine;
 
 namespace Codevember16 {
-  public class ScoreCounter : Singleton<ScoreCounter> {
+  public class ScoreCounter : MonoBehaviourSingleton<ScoreCounter> {
     private int _points = 0;
 
     public int Points {

@@ -1,0 +1,7 @@
+namespace Codevember16 {
+  public enum Difficulty {
+    Easy,
+    Medium,
+    Hard
+  }
+}

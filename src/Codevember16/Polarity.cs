@@ -1,0 +1,7 @@
+namespace Codevember16 {
+  public enum Polarity {
+    Positive,
+    Negative,
+    Neutral
+  }
+}
