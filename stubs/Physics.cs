@@ -58,12 +58,13 @@ namespace UnityEngine {
         body.transform.position += body.velocity * Time.deltaTime;
       }
       var colliders = objects.SelectMany(o => o.components.OfType<Collider>()).ToList();
+      var hasBody = colliders.Select(c => c.GetComponent<Rigidbody>() != null).ToList();
       var contacts = new HashSet<(Collider, Collider)>();
       for (int i = 0; i < colliders.Count; i++) {
         for (int j = i + 1; j < colliders.Count; j++) {
           var a = colliders[i];
           var b = colliders[j];
-          if (a.gameObject == b.gameObject || a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null || !Overlap(a, b)) {
+          if (a.gameObject == b.gameObject || !hasBody[i] && !hasBody[j] || !Overlap(a, b)) {
             continue;
           }
           contacts.Add((a, b));
