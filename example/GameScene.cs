@@ -38,7 +38,7 @@ public static class GameScene {
     var levelController = new GameObject("LevelController", typeof(LevelController)).GetComponent<LevelController>();
     levelController.ObstaclesContainer = Child(levelController.gameObject, "Obstacles");
     levelController.IntermediateGoalsContainer = Child(levelController.gameObject, "IntermediateGoals");
-    levelController.Goal = new GameObject("Goal", typeof(GoalComponent), typeof(GameObjectPositioner), typeof(SphereCollider));
+    levelController.Goal = new GameObject("Goal", typeof(GoalComponent), typeof(SphereCollider));
     levelController.Goal.GetComponent<SphereCollider>().isTrigger = true;
     levelController.Goal.GetComponent<SphereCollider>().radius = 1.5f;
 
