@@ -18,6 +18,10 @@ namespace UnityEngine.Events {
       _listeners.Add(listener);
     }
 
+    protected void Remove(Delegate listener) {
+      _listeners.Remove(listener);
+    }
+
     protected void Invoke(params object[] args) {
       foreach (var listener in _listeners.ToList()) {
         if (!(listener.Target is Object target) || target != null) {
@@ -36,6 +40,10 @@ namespace UnityEngine.Events {
       Add(call);
     }
 
+    public void RemoveListener(UnityAction call) {
+      Remove(call);
+    }
+
     public void Invoke() {
       base.Invoke();
     }
@@ -44,6 +52,10 @@ namespace UnityEngine.Events {
   public class UnityEvent<T0, T1> : UnityEventBase {
     public void AddListener(UnityAction<T0, T1> call) {
       Add(call);
+    }
+
+    public void RemoveListener(UnityAction<T0, T1> call) {
+      Remove(call);
     }
 
     public void Invoke(T0 arg0, T1 arg1) {

@@ -207,6 +207,10 @@ namespace UnityEngine {
     public Coroutine StartCoroutine(IEnumerator routine) {
       return PlayerLoop.StartCoroutine(this, routine);
     }
+
+    public void StopAllCoroutines() {
+      PlayerLoop.StopCoroutines(this);
+    }
   }
 
   public sealed class Coroutine {

@@ -16,8 +16,6 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class GameTests {
   public GameTests() {
-    ButtonsGameScene.OnPolarityChangeEvent.RemoveAllListeners();
-    Gravity.StaticOnTriggerEnterEvent.RemoveAllListeners();
     PlayerPrefs.DeleteAll();
     GameScene.Load();
   }
@@ -100,6 +98,11 @@ public class GameTests {
     Run("wait 0.08");
     Assert.Equal(new Color(0, 0, 1, 0.125f), FieldColour(0));
     Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 0.125f), FieldColour(1));
+    var oldScene = ((Func<WeakReference[]>)(() => new[] {new WeakReference(LevelController.Obstacles[0].Gravity), new WeakReference(LevelController)}))();
+    GameScene.Load();
+    Run("wait 0.06;polarity");
+    GC.Collect();
+    Assert.DoesNotContain(oldScene, reference => reference.IsAlive);
   }
 
   [Fact]

@@ -67,9 +67,10 @@ namespace Codevember16 {
     public void ToggleCameraAnimation() {
       _goToTrack = FindObjectOfType<FlyingSheepComponent>().gameObject;
 
-      // A toggle starts a new animation coroutine and does not stop one already running.
+      // A toggle stops the animation coroutine still running, so only the new one sets ready.
       ready = false;
       FollowCam = !FollowCam;
+      StopAllCoroutines();
       StartCoroutine(FollowCam ? AnimateCameraDown() : AnimateCameraUp());
     }
 

@@ -60,6 +60,7 @@ namespace Codevember16 {
 
     public float StrengthOfAttraction = 1.0f;
     private bool _gravisDisplayedOnce = false;
+    private UnityAction _onPolarityChange;
 
     /// <summary>
     /// UnityEngine Awake.
@@ -68,9 +69,10 @@ namespace Codevember16 {
 
       // Recoloring waits a few frames. The flying object's polarity is set by another listener of
       // this event, and its order is not fixed.
-      ButtonsGameScene.OnPolarityChangeEvent.AddListener(() => {
+      _onPolarityChange = () => {
         StartCoroutine(UpdateVisibleGravitationalFieldSphereAfterFrames());
-      });
+      };
+      ButtonsGameScene.OnPolarityChangeEvent.AddListener(_onPolarityChange);
 
       _spaceObject = GetComponent<SpaceObject>();
       if (_spaceObject == null) {
@@ -86,6 +88,10 @@ namespace Codevember16 {
 
     private void Start() {
       UpdateVisibleGravitationalFieldSphere();
+    }
+
+    private void OnDestroy() {
+      ButtonsGameScene.OnPolarityChangeEvent.RemoveListener(_onPolarityChange);
     }
 
     private IEnumerator UpdateVisibleGravitationalFieldSphereAfterFrames(int frameCount = 2) {

@@ -37,6 +37,10 @@ namespace Codevember16 {
       FindObjectOfType<GameLogic>().ResetCurrentLevelNum();
     }
 
+    private void OnDestroy() {
+      ButtonsGameScene.OnPolarityChangeEvent.RemoveListener(ChangePolarity);
+    }
+
     private void ChangePolarity() {
       if (PlayerSheep == null) {
         PlayerSheep = FindObjectOfType<FlyingSheepComponent>().gameObject;

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.Events;
 using Random = System.Random;
 
 namespace Codevember16.LevelSimulation {
@@ -13,13 +14,20 @@ namespace Codevember16.LevelSimulation {
 
     public static Random Rnd = new Random();
 
+    private UnityAction<Gravity, SpaceObject> _onGravityEnter;
+
     private void Awake() {
       // Listener fires for every object entering any gravity field, so only count this bullet.
-      Gravity.StaticOnTriggerEnterEvent.AddListener((grav, spaceObj) => {
+      _onGravityEnter = (grav, spaceObj) => {
         if (spaceObj == this) {
           GravityCounter++;
         }
-      });
+      };
+      Gravity.StaticOnTriggerEnterEvent.AddListener(_onGravityEnter);
+    }
+
+    private void OnDestroy() {
+      Gravity.StaticOnTriggerEnterEvent.RemoveListener(_onGravityEnter);
     }
 
     private void Start() {
