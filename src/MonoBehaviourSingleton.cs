@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -22,7 +21,7 @@ public abstract class MonoBehaviourSingleton<T> : MonoBehaviour where T : MonoBe
     // The first Awake registers itself. Later duplicates destroy their whole GameObject. Unity's
     // bool check also treats destroyed instances as absent.
     if (!_instance && _instance != this)
-      _instance = (T)Convert.ChangeType(this, typeof(T));
+      _instance = this as T;
     else {
       Debug.Log(GetType() + " Singleton._instance already set, destroy this.");
       Destroy(gameObject);

@@ -114,7 +114,7 @@ namespace Codevember16 {
       this.CellObject.GetComponent<Assets.Scripts.Level.CellObject>().Color = new Color(.5f, .5f, .5f, .05f);
       // Counts all existing children, so a repeated call only tops the grid up.
       while (GridLayoutGroup.gameObject.transform.childCount < cellCountInGrid) {
-        var cellObject = Instantiate(this.CellObject, this.transform) as GameObject;
+        var cellObject = Instantiate(this.CellObject, this.transform);
         cellObject.transform.localScale = scale;
       }
     }

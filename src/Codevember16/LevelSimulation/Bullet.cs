@@ -62,9 +62,7 @@ namespace Codevember16.LevelSimulation {
     }
 
     private float NextFloat() {
-      double mantissa = Rnd.NextDouble();
-      float f = (float)mantissa;
-      return f;
+      return (float)Rnd.NextDouble();
     }
   }
 }
