@@ -22,7 +22,7 @@ namespace Codevember16 {
     private Vector3 InitialCamPosition;
     private Quaternion InitialCamRotation;
     private float _followFov = 110;
-    private float _initalFov = 30;
+    private float _initialFov = 30;
     /// <summary>
     /// Stays false while a tween runs, so LateUpdate does not fight the animation. It is set true
     /// only after AnimationTime.
@@ -87,7 +87,7 @@ namespace Codevember16 {
 
     private IEnumerator AnimateCameraUp() {
       LeanTween.move(gameObject, InitialCamPosition, AnimationTime).setEaseInOutSine();
-      LeanTween.value(gameObject, Camera.fieldOfView, _initalFov, AnimationTime).setOnUpdate((val) => {
+      LeanTween.value(gameObject, Camera.fieldOfView, _initialFov, AnimationTime).setOnUpdate((val) => {
         Camera.fieldOfView = val;
       });
       LeanTween.rotateX(gameObject, 90, AnimationTime).setEaseInOutSine();
